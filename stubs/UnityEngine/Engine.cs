@@ -16,8 +16,10 @@ namespace UnityEngine
         public static bool running = true;
         internal static readonly List<(MonoBehaviour owner, IEnumerator routine)> coroutines = new List<(MonoBehaviour, IEnumerator)>();
 
+        // A loading scene replaces the old one at the start of a frame, and starts in that frame.
         public static void Frame()
         {
+            SceneManager.loading?.Advance();
             List<MonoBehaviour> behaviours = Behaviours();
             foreach (MonoBehaviour behaviour in behaviours.Where(b => !b.started))
             {
@@ -36,7 +38,6 @@ namespace UnityEngine
                     coroutines.Remove(coroutine);
                 }
             }
-            SceneManager.loading?.Advance();
             Input.Clear();
         }
 
