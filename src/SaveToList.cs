@@ -80,8 +80,12 @@ public class SaveToList : MonoBehaviour
         }
         // The list view is hidden on start; its panel sits three levels above listText.
         listText.transform.parent.parent.parent.gameObject.SetActive(false);
-        // LoadData replaces the empty array from above with the saved one, so the save file has to
-        // exist before this scene starts.
+        // LoadData replaces the empty array from above with the saved one; on a first start the
+        // empty array is saved so that the save file exists.
+        if (!File.Exists(Application.persistentDataPath + "/HC"))
+        {
+            SaveSystem.SaveList(gameObject);
+        }
         LoadData();
     }
 
@@ -186,8 +190,8 @@ public class SaveToList : MonoBehaviour
         //check to see if user has entered a custom number (ie. project number) to save to .csv
         if (exportPath != null)
         {
-            //copy previously saved Export path to the directory
-            File.Copy(defaultPath, exportPath);
+            //copy previously saved Export path to the directory, replacing an earlier copy
+            File.Copy(defaultPath, exportPath, true);
         }
     }
 
@@ -268,9 +272,8 @@ public class SaveToList : MonoBehaviour
     {
         for (int i = 0; i < maxParts-1; i++)
         {
-            // A row with all zeros matches a scene with build index 0, so in that scene
-            // "InputField_0" is looked up.
-            if (SavedParts[i, 0] == sceneIndex)
+            // Empty rows (column 1 is 0, as SavePart tells them) are skipped.
+            if (SavedParts[i, 1] != 0 && SavedParts[i, 0] == sceneIndex)
             {
                 // Fields must be named "InputField_" plus the part index that was stored in column
                 // 1.
