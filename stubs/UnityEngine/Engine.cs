@@ -82,7 +82,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Escape
     }
 

@@ -17,11 +17,11 @@ namespace UnityEngine
         public static Vector3 up => new Vector3(0, 1, 0);
         public static Vector3 right => new Vector3(1, 0, 0);
 
-        public float this[int index] => index == 0 ? x : index == 1 ? y : z;
+        internal float this[int index] => index == 0 ? x : index == 1 ? y : z;
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+        internal static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
         public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
@@ -38,16 +38,16 @@ namespace UnityEngine
             this.w = w;
         }
 
-        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+        internal static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
         // angle in degrees about a unit axis
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        internal static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             float half = angle * Mathf.Deg2Rad / 2, sin = MathF.Sin(half);
             return new Quaternion(axis.x * sin, axis.y * sin, axis.z * sin, MathF.Cos(half));
         }
 
-        public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
+        internal static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
             a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,

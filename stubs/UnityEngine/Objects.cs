@@ -127,9 +127,9 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
+        internal Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
 
-        public Vector3 position
+        internal Vector3 position
         {
             get => parent == null ? localPosition : parent.position + parent.rotation * Vector3.Scale(parent.lossyScale, localPosition);
             set
@@ -216,7 +216,7 @@ namespace UnityEngine
 
     public class Camera : Component
     {
-        public const float screenWidth = 800, screenHeight = 600, pixelsPerUnit = 100;
+        const float screenWidth = 800, screenHeight = 600, pixelsPerUnit = 100;
 
         public static Camera main => SceneManager.GetActiveScene().objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null);
 
