@@ -42,8 +42,11 @@ public class Movement_Manager : MonoBehaviour {
     {
         float scroll = Input.GetAxis("Mouse ScrollWheel");
         // The scroll value is added to every axis. Example: scale 1 with scroll 0.1 becomes 1.1;
-        // scrolling down far enough gives zero or negative scale.
-        model.transform.localScale = model.transform.localScale + new Vector3(scroll, scroll, scroll);
+        // a step that would give zero or negative scale is left out.
+        if (model.transform.localScale.x + scroll > 0)
+        {
+            model.transform.localScale = model.transform.localScale + new Vector3(scroll, scroll, scroll);
+        }
     }
 
     void ResetModel()
@@ -51,7 +54,7 @@ public class Movement_Manager : MonoBehaviour {
         model.transform.localPosition = new Vector3(0, 0, 0);
         // Zero position, rotation and unit scale are taken as the model's rest state, and the
         // camera goes back to where Start found it.
-        model.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        model.transform.localRotation = Quaternion.identity;
         Camera.main.transform.localPosition = startPosition;
         Camera.main.transform.localRotation = startRotation;
         model.transform.localScale = new Vector3(1, 1, 1);

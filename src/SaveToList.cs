@@ -168,7 +168,7 @@ public class SaveToList : MonoBehaviour
         sw = new StreamWriter(defaultPath);
 
         //get file version of .csv being referenced
-        string[] files = partsData.text.Split('\n');
+        string[] files = partsData.text.Replace("\r", "").Split('\n');
 
         //first line of the text file to be written
         sw.WriteLine("Part Number, Part Name, Quantity Wanted, Part Index, Assembly, Assembly Part Number, Machine");
@@ -188,7 +188,7 @@ public class SaveToList : MonoBehaviour
         //close .txt file
         sw.Close();
         //check to see if user has entered a custom number (ie. project number) to save to .csv
-        if (exportPath != null)
+        if (!string.IsNullOrEmpty(exportPath))
         {
             //copy previously saved Export path to the directory, replacing an earlier copy
             File.Copy(defaultPath, exportPath, true);
@@ -201,7 +201,7 @@ public class SaveToList : MonoBehaviour
         // Saving first makes the list show the current field values as well.
         SaveData();
 
-        string[] files = partsData.text.Split(new char[] { '\n' });
+        string[] files = partsData.text.Replace("\r", "").Split(new char[] { '\n' });
         listText.transform.GetChild(0).GetComponent<Text>().text = "";
         listText.transform.GetChild(1).GetComponent<Text>().text = "";
         listText.transform.GetChild(2).GetComponent<Text>().text = "";

@@ -23,14 +23,15 @@ public class SceneChange : MonoBehaviour {
     {
         // Save before the scene unloads, since a new scene reloads its fields from the file.
         gameObject.GetComponent<SaveToList>().SaveData();
-        Instantiate<GameObject>(LoadingScreen, canvas.transform);
+        LoadingScreen = Instantiate<GameObject>(LoadingScreen, canvas.transform);
+        LoadingBar = LoadingScreen.transform.GetChild(0).GetComponent<Slider>();
         StartCoroutine(LoadAsynchronously(sceneNum));
     }
 
     IEnumerator LoadAsynchronously(int sceneIndex)
     {
         AsyncOperation operation = SceneManager.LoadSceneAsync(sceneIndex);
-        // This turns on the prefab itself, not the copy created in SceneChane.
+        // This turns on the copy created in SceneChane, not the prefab.
         LoadingScreen.SetActive(true);
 
         while (!operation.isDone)

@@ -38,7 +38,7 @@ namespace UnityEngine
             this.w = w;
         }
 
-        internal static Quaternion identity => new Quaternion(0, 0, 0, 1);
+        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
         // angle in degrees about a unit axis
         internal static Quaternion AngleAxis(float angle, Vector3 axis)
