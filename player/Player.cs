@@ -110,12 +110,15 @@ public static class Player
         texts = new[] { "Name", "Part Number", "Quantity", "Assembly", "Assembly Part Number" }.Select(n => Child(n, textHolder).AddComponent<Text>()).ToArray();
         Slider fontSize = Child("FontSize_Slider", canvas).AddComponent<Slider>();
         fontSize.value = 14;
-        GameObject loadingScreen = Child("Loading_Screen", canvas);
+        // A prefab, outside the canvas: SceneChange shows a copy of it there.
+        GameObject loadingScreen = new GameObject("Loading_Screen");
         Child("Loading_Bar", loadingScreen).AddComponent<Slider>();
         loadingScreen.SetActive(false);
 
         GameObject manager = new GameObject("Manager");
         saveToList = manager.AddComponent<SaveToList>();
+        // The inspector hands an unset string as empty.
+        saveToList.exportPath = "";
         highlight = manager.AddComponent<Highlight>();
         highlight.highlightMat = new Material { name = "Highlight" };
         highlight.buttonHighlight = new ColorBlock { normalColor = new Color(1, 0.8f, 0, 1) };
@@ -214,7 +217,7 @@ public static class Player
                     break;
                 case "export":
                     saveToList.Export();
-                    foreach (string path in new[] { "C:/OrderLists/OrderList.txt", saveToList.exportPath }.Where(p => p != null))
+                    foreach (string path in new[] { "C:/OrderLists/OrderList.txt", saveToList.exportPath }.Where(p => p != ""))
                     {
                         Console.Write("wrote " + path + ":\n" + File.ReadAllText(path));
                     }
@@ -244,7 +247,7 @@ public static class Player
     static void Frame()
     {
         Engine.Frame();
-        GameObject loadingScreen = sceneChange.LoadingScreen;
+        GameObject loadingScreen = GameObject.Find("Loading_Screen(Clone)");
         Dictionary<string, string> now = new Dictionary<string, string>
         {
             ["scene"] = SceneManager.GetActiveScene().buildIndex.ToString(),
@@ -254,7 +257,7 @@ public static class Player
             ["model"] = Pose(model.transform.parent),
             ["camera"] = Pose(cameraTransform),
             ["fields"] = List(fields.Where(f => f.text != "").Select(f => f.name + " = " + f.text)),
-            ["loading bar"] = loadingScreen.activeInHierarchy ? loadingScreen.transform.GetChild(0).GetComponent<Slider>().value.ToString("F2") : "hidden",
+            ["loading bar"] = loadingScreen != null ? loadingScreen.transform.GetChild(0).GetComponent<Slider>().value.ToString("F2") : "hidden",
         };
         if (listPanel.activeInHierarchy)
         {

@@ -116,14 +116,20 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
 
-        // A zero quaternion is taken as no rotation; others are normalized, as the engine does.
+        // A zero quaternion is refused with a log line and the rotation kept; others are normalized,
+        // as the engine does.
         public Quaternion localRotation
         {
             get => rotationInParent;
             set
             {
                 float length = (float)System.Math.Sqrt(value.x * value.x + value.y * value.y + value.z * value.z + value.w * value.w);
-                rotationInParent = length == 0 ? Quaternion.identity : new Quaternion(value.x / length, value.y / length, value.z / length, value.w / length);
+                if (length == 0)
+                {
+                    Debug.Log("localRotation assign attempt for '" + name + "' is not valid. Input rotation is " + value + ".");
+                    return;
+                }
+                rotationInParent = new Quaternion(value.x / length, value.y / length, value.z / length, value.w / length);
             }
         }
 
