@@ -78,7 +78,7 @@ public class Highlight : MonoBehaviour {
 
     public void FireRaycast()
     {
-        if (Physics.Raycast(Camera.main.ScreenPointToRay((Input.mousePosition)), out RaycastHit hit))
+        if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out RaycastHit hit))
         {
             // Restore the previous material and button colours before highlighting the new hit, so
             // only one part is lit at a time.
