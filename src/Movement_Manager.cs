@@ -51,7 +51,7 @@ public class Movement_Manager : MonoBehaviour {
 
     void ResetModel()
     {
-        model.transform.localPosition = new Vector3(0, 0, 0);
+        model.transform.localPosition = zero;
         // Zero position, rotation and unit scale are taken as the model's rest state, and the
         // camera goes back to where Start found it.
         model.transform.localRotation = Quaternion.identity;
