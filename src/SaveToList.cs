@@ -148,9 +148,9 @@ public class SaveToList : MonoBehaviour
                             // Field numbers start at one and skip the unnumbered children.
                             // Example: field 3 with 2 such children reads child 4; its third name
                             // token is the .csv row.
-                            string[] strArry = Model.transform.GetChild(0).GetChild(scenePartIndex + withoutPartNum - 1).name.Split('_');
+                            string[] nameTokens = Model.transform.GetChild(0).GetChild(scenePartIndex + withoutPartNum - 1).name.Split('_');
                             Debug.Log(Model.transform.GetChild(0).GetChild(scenePartIndex + withoutPartNum - 1).name);
-                            int.TryParse(strArry[2], out partID);
+                            int.TryParse(nameTokens[2], out partID);
                             SavedParts[i, 2] = partID;
                             SavedParts[i, 3] = quant;
                             partAdded = true;
@@ -168,7 +168,7 @@ public class SaveToList : MonoBehaviour
         sw = new StreamWriter(defaultPath);
 
         //get file version of .csv being referenced
-        string[] files = partsData.text.Replace("\r", "").Split('\n');
+        string[] rows = partsData.text.Replace("\r", "").Split('\n');
 
         //first line of the text file to be written
         sw.WriteLine("Part Number, Part Name, Quantity Wanted, Part Index, Assembly, Assembly Part Number, Machine");
@@ -181,8 +181,8 @@ public class SaveToList : MonoBehaviour
             {
                 // Column order in the .csv: 0 index, 1 machine, 2 assembly, 3 assembly part
                 // number, 4 name, 5 part number.
-                string[] strArry = files[SavedParts[i, 2]].Split(',');
-                sw.WriteLine(strArry[5] + ", " + strArry[4] + ", " + SavedParts[i, 3] + ", " + strArry[0] + ", " + strArry[2] + ", " + strArry[3] + ", " + strArry[1]);
+                string[] columns = rows[SavedParts[i, 2]].Split(',');
+                sw.WriteLine(columns[5] + ", " + columns[4] + ", " + SavedParts[i, 3] + ", " + columns[0] + ", " + columns[2] + ", " + columns[3] + ", " + columns[1]);
             }
         }
         //close .txt file
@@ -201,7 +201,7 @@ public class SaveToList : MonoBehaviour
         // Saving first makes the list show the current field values as well.
         SaveData();
 
-        string[] files = partsData.text.Replace("\r", "").Split(new char[] { '\n' });
+        string[] rows = partsData.text.Replace("\r", "").Split(new char[] { '\n' });
         listText.transform.GetChild(0).GetComponent<Text>().text = "";
         listText.transform.GetChild(1).GetComponent<Text>().text = "";
         listText.transform.GetChild(2).GetComponent<Text>().text = "";
@@ -214,12 +214,12 @@ public class SaveToList : MonoBehaviour
             // Rows are listed from every scene, not only the current one.
             if(SavedParts[i,3] != 0)
             {
-                string[] strArry = files[SavedParts[i,2]].Split(',');
-                listText.transform.GetChild(0).GetComponent<Text>().text = listText.transform.GetChild(0).GetComponent<Text>().text + strArry[4] + "\n";
-                listText.transform.GetChild(1).GetComponent<Text>().text = listText.transform.GetChild(1).GetComponent<Text>().text + strArry[5] + "\n";
+                string[] columns = rows[SavedParts[i,2]].Split(',');
+                listText.transform.GetChild(0).GetComponent<Text>().text = listText.transform.GetChild(0).GetComponent<Text>().text + columns[4] + "\n";
+                listText.transform.GetChild(1).GetComponent<Text>().text = listText.transform.GetChild(1).GetComponent<Text>().text + columns[5] + "\n";
                 listText.transform.GetChild(2).GetComponent<Text>().text = listText.transform.GetChild(2).GetComponent<Text>().text + SavedParts[i,3].ToString() + "\n";
-                listText.transform.GetChild(3).GetComponent<Text>().text = listText.transform.GetChild(3).GetComponent<Text>().text + strArry[2] + "\n";
-                listText.transform.GetChild(4).GetComponent<Text>().text = listText.transform.GetChild(4).GetComponent<Text>().text + strArry[3] + "\n";
+                listText.transform.GetChild(3).GetComponent<Text>().text = listText.transform.GetChild(3).GetComponent<Text>().text + columns[2] + "\n";
+                listText.transform.GetChild(4).GetComponent<Text>().text = listText.transform.GetChild(4).GetComponent<Text>().text + columns[3] + "\n";
             }
             
         }
